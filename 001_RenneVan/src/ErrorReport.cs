@@ -1,0 +1,115 @@
+using Microsoft.Win32;
+using System;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Threading;
+
+
+namespace RenneVan
+{
+  /// <summary>
+  /// Environment snapshot taken at construction. ErrorReporter serializes it to JSON, so its public
+  /// fields become the JSON properties.
+  /// </summary>
+  public class ErrorReport
+  {
+    public DispatcherUnhandledExceptionEventArgs exceptionData;
+
+    /// <summary>
+    /// Checks each version subkey and two named child keys under it. A missing root key gives an
+    /// empty collection.
+    /// </summary>
+    private static Collection<Version> GetInstalledFrameworkVersions()
+    {
+      var collection = new Collection<Version>();
+
+      var subKey = Registry.LocalMachine.OpenSubKey(StringDecryptor.Decrypt("oHct6ZCfy/DA9EgDim5PcTx1Td9Tr4Zq+peRHEzjxpjLvFCgSAIWZoiRqMs6aXkD"));
+
+      if (subKey != null)
+      {
+        foreach (var versionKeyName in subKey.GetSubKeyNames())
+        {
+          AddFrameworkVersion(subKey.OpenSubKey(versionKeyName), versionKeyName, collection);
+          AddFrameworkVersion(subKey.OpenSubKey(versionKeyName).OpenSubKey(StringDecryptor.Decrypt("k37nNLt7Ex0=")), versionKeyName, collection);
+          AddFrameworkVersion(subKey.OpenSubKey(versionKeyName).OpenSubKey(StringDecryptor.Decrypt("GQDx0/AwIX0=")), versionKeyName, collection);
+        }
+      }
+
+      return collection;
+    }
+
+    private static void AddFrameworkVersion(RegistryKey versionKey, string versionKeyName, Collection<Version> versions)
+    {
+      // Only keys whose flag value is "1" count. Without a version value the key name is used with
+      // any leading "v" removed, e.g. "v4.0" gives "4.0". Duplicates are added once.
+      if (versionKey != null && Convert.ToString(versionKey.GetValue(StringDecryptor.Decrypt("apr4OnejBFw="))) == "1")
+      {
+        var pStrVer = Convert.ToString(versionKey.GetValue(StringDecryptor.Decrypt("M1qBpDQ4E5c=")));
+
+        if (string.IsNullOrEmpty(pStrVer))
+        {
+          if (versionKeyName.StartsWith("v"))
+          {
+            pStrVer = versionKeyName.Substring(1);
+          }
+          else
+          {
+            pStrVer = versionKeyName;
+          }
+        }
+
+        var pVer = new Version(pStrVer);
+        if (!versions.Contains(pVer))
+        {
+          versions.Add(pVer);
+        }
+      }
+    }
+
+
+    public string osInfo = "";
+    public string appVersion = "";
+    public ObservableCollection<string> dotNetFrameworks = new ObservableCollection<string>();
+    public string regName = "";
+    public string appLanguage = "";
+    public string additionDatas = "";
+
+    public ErrorReport(string additionalData)
+    {
+      // dot net frameworks
+      foreach (var v in GetInstalledFrameworkVersions())
+      {
+        dotNetFrameworks.Add(v.ToString());
+      }
+
+      // app version
+      appVersion = System.Reflection.AssemblyName.GetAssemblyName(System.Reflection.Assembly.GetExecutingAssembly().Location).Version.ToString();
+
+      // app language
+      appLanguage = System.Globalization.CultureInfo.CurrentCulture.Name;
+
+      // os info
+      var os = Environment.OSVersion;
+      // "64" or "32" describes the operating system, not the running process.
+      osInfo = os.VersionString + " (" + (Environment.Is64BitOperatingSystem ? "64" : "32") + ")";
+
+      additionDatas = additionalData;
+      // When additionalData names an existing file, its size is appended. If reading the size
+      // fails, the text stays as given.
+      if (File.Exists(additionalData))
+      {
+        try
+        {
+          additionDatas += StringDecryptor.Decrypt("/FlBSk8HLyA=") + FileSystemHelper.GetFileSize(additionalData).ToString();
+        }
+        catch (Exception ex)
+        {
+        }
+      }
+    }
+  }
+
+}

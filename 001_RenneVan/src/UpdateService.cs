@@ -1,0 +1,73 @@
+using System;
+using System.Net.NetworkInformation;
+using System.Collections.Specialized;
+using Newtonsoft.Json;
+
+namespace RenneVan
+{
+    /// <summary>
+    /// Reads a release-check web service. The base address is static but set only by the
+    /// constructor, so until an instance exists the request goes to the decrypted suffix alone.
+    /// </summary>
+    public class UpdateService
+    {
+        static string _L(string _l)
+        {
+            return _l;
+        }
+        static private string serverFeedbackInterface {
+            get;
+            set;
+        }
+        public UpdateService()
+        {
+            serverFeedbackInterface = StringDecryptor.Decrypt(_L(@"OlrdDxMdBXmYztN98g+VYAWW1z9Irm2TZEJGsl3GmskDz8XXhPywTw=="));
+        }
+
+        /// <summary>
+        /// Network, decryption and JSON errors are all swallowed, so null means "no answer" and
+        /// never "no update".
+        /// </summary>
+        public static UpdateInfo GetLatestUpdate(string authToken, string productCodeName, bool isLaster,string keyHash)
+        {
+            try
+            {
+                HttpApiClient wc = new HttpApiClient("");
+                var nm_value = new NameValueCollection();
+                nm_value["productCodeName"] = productCodeName;
+                // bool.ToString sends "True" or "False", capitalized.
+                nm_value["isLatest"] = isLaster.ToString();
+                nm_value["keyHahs"] = keyHash;
+
+                var ds = JsonConvert.DeserializeObject<UpdateInfo>(wc.GetWithQuery(serverFeedbackInterface + StringDecryptor.Decrypt(_L(@"FSiYyoCgsOa9l/Z/tOAWoA==")), nm_value));
+                return ds;
+            }
+            catch
+            {
+            }
+            return null;
+        }
+
+        public static RenneVan.Data_Classes.UpgradeDetails GetUpdateCheckResult(string authToken, System.Version currentVersion, string productCodeName, bool isLaster,string keyHash)
+        {
+            try
+            {
+                HttpApiClient wc = new HttpApiClient("");
+                var nm_value = new NameValueCollection();
+                nm_value["productCodeName"] = productCodeName;
+                nm_value["isLatest"] = isLaster.ToString();
+                nm_value["keyHahs"] = keyHash;
+
+                nm_value["currentVersion"] = currentVersion.ToString();
+
+                var ds = JsonConvert.DeserializeObject<RenneVan.Data_Classes.UpgradeDetails>(wc.GetWithQuery(serverFeedbackInterface + StringDecryptor.Decrypt(_L(@"w1HcDqFG0SdOSLp31Ru+Xw==")), nm_value));
+                return ds;
+            }
+            catch
+            {
+
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,150 @@
+using Newtonsoft.Json;
+using RenneVan;
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows;
+namespace LorlaTia.DataClasses
+{
+    public class AppModel
+	{
+        public string DataFolder = DirectoryHelper.GetDataDirectory("SQLServerDataBackup");
+        public ObservableCollection<DbConfig> Connections = new ObservableCollection<DbConfig>();
+        public ObservableCollection<BackupRecord> History = new ObservableCollection<BackupRecord>();
+        public BackupSettings Settings = new BackupSettings();
+        public DateTime? LatestHistoryTime = null;
+
+        public string ProductTitle = "";
+        public string ProductEdition = "";
+        public string ProductUrl = "";
+        public string SupportEmail = "";
+        public string ProductCode = "";
+        public string ReleaseTag = "";
+
+        public void Initialize()
+        {
+            ProductTitle = TextDecoder.__ds("yLqPgw30M+rtwqh6LZOiOgCL9FF1GNDa");
+            ProductEdition = TextDecoder.__ds("m+PX6e56k0cKwNIgRI6zFdjRbGSBxxh7");
+            ProductUrl = TextDecoder.__ds("LsdVz0A23hXaQxCQrZMPBBgIP5+6AzTwgZRmWCVjoCzY0WxkgccYew==");
+            SupportEmail = TextDecoder.__ds("Jg8nEgGY0vQv2RWHOpBvfDZcvN7eIS1CxoJiuKLwWMjY0WxkgccYew==");
+            ProductCode = TextDecoder.__ds("C/FEJmc7DPUzxC5oAUrtyIyAXdN+JtzsjqSPqLmzJ+XY0WxkgccYew==");
+
+            DirectoryHelper.EnsureDirectory(DataFolder);
+            LoadConfig();
+            LoadHistory();
+            LoadSettings();
+            Settings.EnsureBackupFolder();
+        }
+
+        public void LoadConfig()
+        {
+            if (File.Exists(DataFolder + "config.txt"))
+            {
+                try
+                {
+                    string jsonConfig = File.ReadAllText(DataFolder + "config.txt");
+                    Connections = JsonConvert.DeserializeObject<ObservableCollection<DbConfig>>(jsonConfig);
+
+                }
+                catch
+                {
+                    Connections = new ObservableCollection<DbConfig>();
+
+                }
+            }
+            else
+            {
+                File.WriteAllText(DataFolder + "config.txt", JsonConvert.SerializeObject(new ObservableCollection<DbConfig>()));
+            }
+        }
+
+        public void LoadSettings()
+        {
+            if (File.Exists(DataFolder + "settings.txt"))
+            {
+                try
+                {
+                    string jsonConfig = File.ReadAllText(DataFolder + "settings.txt");
+                    Settings = JsonConvert.DeserializeObject<BackupSettings>(jsonConfig);
+                }
+                catch
+                {
+                    Settings = new BackupSettings();
+                }
+            }
+            else
+            {
+                File.WriteAllText(DataFolder + "settings.txt"
+                    , JsonConvert.SerializeObject(new BackupSettings()));
+            }
+        }
+
+        public void LoadHistory()
+        {
+            if (File.Exists(DataFolder + "history.txt"))
+            {
+                try
+                {
+                    string jsonMyBackupHist = File.ReadAllText(DataFolder + "history.txt");
+                    ObservableCollection<BackupRecord> t = JsonConvert.DeserializeObject<ObservableCollection<BackupRecord>>(jsonMyBackupHist);
+                    this.History = new ObservableCollection<BackupRecord>(t.OrderByDescending(x => { return x.Timestamp; }).ToList());
+
+
+                    BackupRecord t1 = History.OrderByDescending(x => { return x.Timestamp; }).FirstOrDefault();
+                    if (t1 != null)
+                    {
+                        LatestHistoryTime = t1.Timestamp;
+                    }
+                }
+                catch
+                {
+                    History = new ObservableCollection<BackupRecord>();
+
+                }
+            }
+            else
+            {
+                File.WriteAllText(this.DataFolder + "history.txt", JsonConvert.SerializeObject(new ObservableCollection<BackupRecord>()));
+            }
+        }
+
+        public void SaveHistory()
+        {
+            File.WriteAllText(DataFolder + "history.txt", JsonConvert.SerializeObject(this.History));
+        }
+
+        public void AddHistoryEntry()
+        {
+            this.History.Insert(0, new BackupRecord()
+            {
+                Timestamp = DateTime.Now
+            });
+            this.SaveHistory();
+
+
+            BackupRecord t = History.OrderByDescending(x => { return x.Timestamp; }).FirstOrDefault();
+            if (t != null)
+            {
+                LatestHistoryTime = t.Timestamp;
+            }
+        }
+        
+        internal void SaveConfig()
+        {
+            File.WriteAllText(DataFolder + "config.txt", JsonConvert.SerializeObject(Connections));
+        }
+
+        internal void SaveSettings()
+        {
+            File.WriteAllText(DataFolder + "settings.txt", JsonConvert.SerializeObject(Settings));
+        }
+
+        internal Version GetAppVersion()
+        {
+            return AssemblyName.GetAssemblyName(Assembly.GetExecutingAssembly().Location).Version;
+        }
+    }
+
+}
