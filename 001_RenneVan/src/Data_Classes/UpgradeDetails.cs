@@ -34,7 +34,7 @@ namespace RenneVan.Data_Classes
             this.upgradeVersion = updateInfo.version;
             this.upgradeDate = updateInfo.date;
             this.upgradeSize = updateInfo.size;
-            this.upgradePackageUrl = updateInfo.url;
+            this.upgradePackageUrl = updateInfo.DownloadUrl;
             // UpdateInfo supplies no order address or message, so these two stay empty until set.
             this.upgradeOrderUrl = "";
             this.upgradeMessage = "";
