@@ -77,9 +77,9 @@ namespace LorlaTia {
 			InitializeComponent();
 
 			//init
-			appModel.initializeModel();
+			appModel.Initialize();
 			cyronoMain = new LicenseInfo();
-			if(cyronoMain.isRegisterd) {
+			if(cyronoMain.HasOwner) {
 				RegisterButton.Visibility = Visibility.Collapsed;
 			}
 			else {
@@ -90,7 +90,7 @@ namespace LorlaTia {
 		#region Event
 		private void WindowLoaded(object sender, RoutedEventArgs e) {
 			//event start minimized
-			if(appModel.settingsModelInstance.isStartMinimized) {
+			if(appModel.Settings.isStartMinimized) {
 				EventMinimizeWindow();
 			}
 
@@ -157,7 +157,7 @@ namespace LorlaTia {
 		/// no configurations the last one is shown.
 		/// </summary>
 		private void viewTab() {
-			if(appModel.collectionProductConfigurationModelInstance.Count == 0) {
+			if(appModel.Connections.Count == 0) {
 				ProgressTabs.SelectedIndex = 3;
 			}
 			else {
@@ -216,7 +216,7 @@ namespace LorlaTia {
 			TableProgressBar.Value = 0;
 			eventTimer.Stop();
 
-			appModel.readAllBackup();
+			appModel.AddHistoryEntry();
 
 			// Resetting DataContext to null and back raises DataContextChanged. That handler
 			// reloads the history, the last-backup labels and the option boxes from appModel.
@@ -301,16 +301,16 @@ namespace LorlaTia {
 				backupFolderPath = backupFolderPath.Replace("\\", "_");
 				backupFolderPath = backupFolderPath.Replace("*", "_");
 				backupFolderPath = backupFolderPath.Replace("?", "_");
-				// The name is appended to DataFolder with no separator in between. This relies on
-				// DataFolder ending in '\', which ChangeFolderClicked adds.
-				backupFolderPath = appModel.settingsModelInstance.DataFolder + backupFolderPath;
-				DirectoryHelper.createDirectoryIfNotExists(backupFolderPath);
+				// The name is appended to BackupPath with no separator in between. This relies on
+				// BackupPath ending in '\', which ChangeFolderClicked adds.
+				backupFolderPath = appModel.Settings.BackupPath + backupFolderPath;
+				FileSystemHelper.EnsureDirectory(backupFolderPath);
 				backupFolderPath = backupFolderPath + @"\" + time_database_product.db;
-				DirectoryHelper.createDirectoryIfNotExists(backupFolderPath);
+				FileSystemHelper.EnsureDirectory(backupFolderPath);
 				// Each run gets its own folder named to the second. Two runs within the same
 				// second share a folder.
 				backupFolderPath = backupFolderPath + @"\" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss");
-				DirectoryHelper.createDirectoryIfNotExists(backupFolderPath);
+				FileSystemHelper.EnsureDirectory(backupFolderPath);
 
 				SqlConnection SQLConnection = new SqlConnection(BuildConnectionString(time_database_product.server, time_database_product.db, time_database_product.user, time_database_product.password));
 
@@ -369,13 +369,13 @@ namespace LorlaTia {
 					}
 					SQLConnection.Close();
 
-					if(appModel.settingsModelInstance.IsCompress) {
+					if(appModel.Settings.CompressBackup) {
 						// The zip is written beside the folder as <timestamp>.zip. Only after that
 						// is the folder deleted, so a failed zip throws into the catch and leaves
 						// the JSON files in place.
 						ZipFile.CreateFromDirectory(backupFolderPath, backupFolderPath + ".zip");
 
-						DirectoryHelper.deleteDirectory(backupFolderPath);
+						FileSystemHelper.DeleteDirectory(backupFolderPath);
 					}
 
 					// The database counter advances on both success and failure. This lets the
@@ -407,7 +407,7 @@ namespace LorlaTia {
 
 			// Menu button Tags "0" to "4" match the MainTabs order. Any other index leaves every
 			// menu button in the plain style.
-			int tagIndex = NavigationHelper.ParseIndex((string)senderButton.Tag);
+			int tagIndex = ConversionHelper.ParseInt((string)senderButton.Tag);
 
 			MenuHomeButton.Style = System.Windows.Application.Current.FindResource("MainMenuButtonStyle") as Style;
 			MenuBackupButton.Style = System.Windows.Application.Current.FindResource("MainMenuButtonStyle") as Style;
@@ -461,7 +461,7 @@ namespace LorlaTia {
 			DatabaseProgressBar.Minimum = 0;
 			// The database bar counts configurations. Each DbDone report sets its value to the
 			// count done so far.
-			DatabaseProgressBar.Maximum = appModel.collectionProductConfigurationModelInstance.Count;
+			DatabaseProgressBar.Maximum = appModel.Connections.Count;
 			DatabaseProgressBar.Value = 0;
 			TableProgressBar.Minimum = 0;
 			TableProgressBar.Value = 0;
@@ -473,7 +473,7 @@ namespace LorlaTia {
 
 			// The configuration collection itself is handed to the worker, which enumerates it on
 			// another thread.
-			bw.RunWorkerAsync(appModel.collectionProductConfigurationModelInstance);
+			bw.RunWorkerAsync(appModel.Connections);
 		}
 		#endregion
 
@@ -486,12 +486,12 @@ namespace LorlaTia {
 		private void CollectionProductConfigurationModelReplaced(object sender, DependencyPropertyChangedEventArgs e) {
 			BackupHistoryList.ItemsSource = null;
 			// Newest entries come first.
-			BackupHistoryList.ItemsSource = appModel.collectionLogModelInstance.OrderByDescending(x => x.timeCreated);
-			if(appModel.lastBackupDate == null) {
+			BackupHistoryList.ItemsSource = appModel.History.OrderByDescending(x => x.Timestamp);
+			if(appModel.LatestHistoryTime == null) {
 				LastBackupLabel.Content = "-";
 			}
 			else {
-				var lastBackupDate = appModel.lastBackupDate;
+				var lastBackupDate = appModel.LatestHistoryTime;
 				var time_string = Utility.GetCompleteRealtime(lastBackupDate.Value);
 				LastBackupLabel.Content = lastBackupDate.Value.ToLongDateString()
 					+ " "
@@ -501,27 +501,27 @@ namespace LorlaTia {
 
 			ConfigList.ItemsSource = null;
 			ConfigList.ItemsSource =
-				appModel.collectionProductConfigurationModelInstance;
+				appModel.Connections;
 			// The first configuration is selected, which fills the edit fields through
 			// SelectionChanged.
 			if(ConfigList.Items.Count > 0) {
 				ConfigList.SelectedIndex = 0;
 			}
-			BackupPathTextBox.Text = appModel.settingsModelInstance.DataFolder;
+			BackupPathTextBox.Text = appModel.Settings.BackupPath;
 			AutoBackupCheckBox.IsChecked =
-				appModel.settingsModelInstance.IsStartWithWindow;
-			MinimizeToTrayCheckBox.IsChecked = appModel.settingsModelInstance.IsContinueBackground;
+				appModel.Settings.StartAutomatically;
+			MinimizeToTrayCheckBox.IsChecked = appModel.Settings.MinimizeToTray;
 			checkMinimized.IsChecked =
-				appModel.settingsModelInstance.isStartMinimized;
+				appModel.Settings.isStartMinimized;
 			ZipBackupCheckBox.IsChecked =
-				appModel.settingsModelInstance.IsCompress;
+				appModel.Settings.CompressBackup;
 		}
 
 		private void AddConfiguration(object sender, RoutedEventArgs e) {
 			// Unregistered copies are limited to 3 configurations. Adding a 4th shows the message
 			// and returns.
-			if(!cyronoMain.isRegisterd
-				&& 3 <= appModel.collectionProductConfigurationModelInstance.Count) {
+			if(!cyronoMain.HasOwner
+				&& 3 <= appModel.Connections.Count) {
 				System.Windows.MessageBox.Show(
 					"The program doesn't have restrictions except you can create only 3 configurations in unregistered mode.",
 					Properties.Resources.AppName,
@@ -536,11 +536,11 @@ namespace LorlaTia {
 				user = "sa",
 				server = "localhost"
 			};
-			appModel.collectionProductConfigurationModelInstance.Add(item);
-			appModel.NotifyDatabaseListChange();
+			appModel.Connections.Add(item);
+			appModel.SaveConfig();
 			ConfigList.ItemsSource = null;
 			ConfigList.ItemsSource =
-				appModel.collectionProductConfigurationModelInstance;
+				appModel.Connections;
 		}
 
 		private void DeleteConfiguration(object sender, RoutedEventArgs e) {
@@ -554,12 +554,12 @@ namespace LorlaTia {
 			);
 			if(messageResult == MessageBoxResult.Yes) {
 				int backupSelectedIndex = ConfigList.SelectedIndex;
-				appModel.collectionProductConfigurationModelInstance.Remove(database);
+				appModel.Connections.Remove(database);
 				ConfigList.ItemsSource = null;
 				ConfigList.ItemsSource =
-					appModel.collectionProductConfigurationModelInstance;
+					appModel.Connections;
 
-				appModel.NotifyDatabaseListChange();
+				appModel.SaveConfig();
 
 				// After a delete, the same index stays selected if it still exists. Otherwise the
 				// new last item is selected.
@@ -609,8 +609,8 @@ namespace LorlaTia {
 			database.db = DatabaseTextBox.Text;
 
 			ConfigList.ItemsSource = null;
-			ConfigList.ItemsSource = appModel.collectionProductConfigurationModelInstance;
-			appModel.NotifyDatabaseListChange();
+			ConfigList.ItemsSource = appModel.Connections;
+			appModel.SaveConfig();
 			// Rebinding ItemsSource clears the selection, so the index saved before it is restored
 			// here.
 			ConfigList.SelectedIndex = selectedIndex;
@@ -653,7 +653,7 @@ namespace LorlaTia {
 			// there.
 			cyronoMain = new LicenseInfo();
 
-			if(cyronoMain.isRegisterd) {
+			if(cyronoMain.HasOwner) {
 				RegisterButton.Visibility = Visibility.Collapsed;
 			}
 			else {
@@ -663,14 +663,14 @@ namespace LorlaTia {
 
 		private void startWindowCheckBoxChanged(object sender, RoutedEventArgs e) {
 			// The check boxes are two-state here, so IsChecked is never null.
-			appModel.settingsModelInstance.IsStartWithWindow = AutoBackupCheckBox.IsChecked.Value;
-			appModel.settingsModelInstance.IsCompress = ZipBackupCheckBox.IsChecked.Value;
-			appModel.settingsModelInstance.isStartMinimized = checkMinimized.IsChecked.Value;
-			appModel.settingsModelInstance.IsContinueBackground = MinimizeToTrayCheckBox.IsChecked.Value;
+			appModel.Settings.StartAutomatically = AutoBackupCheckBox.IsChecked.Value;
+			appModel.Settings.CompressBackup = ZipBackupCheckBox.IsChecked.Value;
+			appModel.Settings.isStartMinimized = checkMinimized.IsChecked.Value;
+			appModel.Settings.MinimizeToTray = MinimizeToTrayCheckBox.IsChecked.Value;
 			try {
 				// The Run key under the current user makes Windows start the executable at logon.
 				// It is removed when the option is off.
-				if(appModel.settingsModelInstance.IsStartWithWindow) {
+				if(appModel.Settings.StartAutomatically) {
 					string executablePath = Assembly.GetExecutingAssembly().Location;
 					string startupRegistryPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
 					Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(startupRegistryPath, true);
@@ -684,12 +684,12 @@ namespace LorlaTia {
 			}
 			catch {
 			}
-			appModel.applicationDotSaveSettings();
+			appModel.SaveSettings();
 		}
 
 		private void WindowStateChanged(object sender, EventArgs e) {
 			if(WindowState == WindowState.Minimized) {
-				if(appModel.settingsModelInstance.IsContinueBackground == true) {
+				if(appModel.Settings.MinimizeToTray == true) {
 					EventMinimizeWindow();
 				}
 			}
@@ -701,7 +701,7 @@ namespace LorlaTia {
 
 		private void OpenBackupFolderClicked(object sender, RoutedEventArgs e) {
 			try {
-				Process.Start(appModel.settingsModelInstance.DataFolder);
+				Process.Start(appModel.Settings.BackupPath);
 			}
 			catch {
 			}
@@ -710,22 +710,22 @@ namespace LorlaTia {
 		private void ChangeFolderClicked(object sender, RoutedEventArgs e) {
 			using(var dialog = new System.Windows.Forms.FolderBrowserDialog()) {
 				dialog.Description = "Select Folder";
-				dialog.SelectedPath = appModel.settingsModelInstance.DataFolder;
+				dialog.SelectedPath = appModel.Settings.BackupPath;
 				dialog.ShowNewFolderButton = true;
 				if(dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
-					// A trailing '\' is appended so that DataFolder always ends in a separator.
+					// A trailing '\' is appended so that BackupPath always ends in a separator.
 					string dataFolder = dialog.SelectedPath + "\\";
 					if(Directory.Exists(dataFolder)
-						&& dataFolder != appModel.settingsModelInstance.DataFolder) {
+						&& dataFolder != appModel.Settings.BackupPath) {
 
 						// Every existing backup subfolder is moved into the new folder before
-						// DataFolder is switched. The old backups then stay listed.
-						foreach(string directory in Directory.EnumerateDirectories(appModel.settingsModelInstance.DataFolder)) {
+						// BackupPath is switched. The old backups then stay listed.
+						foreach(string directory in Directory.EnumerateDirectories(appModel.Settings.BackupPath)) {
 							Directory.Move(directory, dataFolder + Path.GetFileName(directory));
 						}
-						appModel.settingsModelInstance.DataFolder = dataFolder;
+						appModel.Settings.BackupPath = dataFolder;
 					}
-					appModel.applicationDotSaveSettings();
+					appModel.SaveSettings();
 					DataContext = null;
 					DataContext = appModel;
 				}
@@ -735,7 +735,7 @@ namespace LorlaTia {
 		private void WindowClosingEvent(object sender, System.ComponentModel.CancelEventArgs e) {
 			// With tray mode on, closing only hides the window. Only the tray Exit or the end of
 			// an automatic backup sets IsExit and really closes it.
-			if(appModel.settingsModelInstance.IsContinueBackground && !IsExit) {
+			if(appModel.Settings.MinimizeToTray && !IsExit) {
 				EventMinimizeWindow();
 				e.Cancel = true;
 				return;
@@ -770,9 +770,9 @@ namespace LorlaTia {
 
 			SendFeedbackButton.Content = "Sending...";
 			Feedback feedback = new Feedback();
-			feedback.email = cyronoMain.email;
+			feedback.Email = cyronoMain.LicenseOwner;
 			feedback.version = System.Reflection.AssemblyName.GetAssemblyName(Assembly.GetExecutingAssembly().Location).Version.ToString();
-			feedback.dateSend = DateTime.Now;
+			feedback.CreatedDate = DateTime.Now;
 			feedback.Description = FeedbackDescriptionTextBox.Text;
 			feedback.Title = FeedbackTitleTextBox.Text;
 			feedback.ProductCode = appModel.ProductCode;
@@ -781,7 +781,7 @@ namespace LorlaTia {
 			FeedbackHelper.feedbackReportSend(
 				feedback,
 				appModel.ProductCode,
-				appModel.ProductKey);
+				cyronoMain.ProductKey);
 
 			SendFeedbackButton.Content = "Send";
 			System.Windows.MessageBox.Show("Thank you for your feedback.\r\nWe will use your feedback for future improvement. Do let us know if there is anything else we need to know to improve SQLServerDataBackup.", Properties.Resources.AppName, MessageBoxButton.OK, MessageBoxImage.Asterisk);

@@ -17,5 +17,6 @@ namespace RenneVan.Data_Classes
         public string Email { get; set; }
         public DateTime CreatedDate { get; set; }
         public string Ip { get; set; }
+        public string version { get; set; }
     }
 }

@@ -10,7 +10,7 @@ namespace LorlaTia.DataClasses
 {
     public class AppModel
 	{
-        public string DataFolder = DirectoryHelper.GetDataDirectory("SQLServerDataBackup");
+        public string DataFolder = FileSystemHelper.GetAppDataPath("SQLServerDataBackup");
         public ObservableCollection<DbConfig> Connections = new ObservableCollection<DbConfig>();
         public ObservableCollection<BackupRecord> History = new ObservableCollection<BackupRecord>();
         public BackupSettings Settings = new BackupSettings();
@@ -25,13 +25,13 @@ namespace LorlaTia.DataClasses
 
         public void Initialize()
         {
-            ProductTitle = TextDecoder.__ds("yLqPgw30M+rtwqh6LZOiOgCL9FF1GNDa");
-            ProductEdition = TextDecoder.__ds("m+PX6e56k0cKwNIgRI6zFdjRbGSBxxh7");
-            ProductUrl = TextDecoder.__ds("LsdVz0A23hXaQxCQrZMPBBgIP5+6AzTwgZRmWCVjoCzY0WxkgccYew==");
-            SupportEmail = TextDecoder.__ds("Jg8nEgGY0vQv2RWHOpBvfDZcvN7eIS1CxoJiuKLwWMjY0WxkgccYew==");
-            ProductCode = TextDecoder.__ds("C/FEJmc7DPUzxC5oAUrtyIyAXdN+JtzsjqSPqLmzJ+XY0WxkgccYew==");
+            ProductTitle = StringDecryptor.Decrypt("yLqPgw30M+rtwqh6LZOiOgCL9FF1GNDa");
+            ProductEdition = StringDecryptor.Decrypt("m+PX6e56k0cKwNIgRI6zFdjRbGSBxxh7");
+            ProductUrl = StringDecryptor.Decrypt("LsdVz0A23hXaQxCQrZMPBBgIP5+6AzTwgZRmWCVjoCzY0WxkgccYew==");
+            SupportEmail = StringDecryptor.Decrypt("Jg8nEgGY0vQv2RWHOpBvfDZcvN7eIS1CxoJiuKLwWMjY0WxkgccYew==");
+            ProductCode = StringDecryptor.Decrypt("C/FEJmc7DPUzxC5oAUrtyIyAXdN+JtzsjqSPqLmzJ+XY0WxkgccYew==");
 
-            DirectoryHelper.EnsureDirectory(DataFolder);
+            FileSystemHelper.EnsureDirectory(DataFolder);
             LoadConfig();
             LoadHistory();
             LoadSettings();

@@ -42,7 +42,7 @@ namespace LorlaTia.DataClasses
     public class BackupSettings
     {
         [JsonProperty("path")]
-        public string BackupPath { get; set; } = DirectoryHelper.GetUserDirectory("SQLServerBackups");
+        public string BackupPath { get; set; } = FileSystemHelper.GetDocumentsPath("SQLServerBackups");
 
         [JsonProperty("password")]
         public string password { get; set; }
@@ -70,7 +70,7 @@ namespace LorlaTia.DataClasses
 
         public void EnsureBackupFolder()
         {
-            DirectoryHelper.EnsureDirectory(this.BackupPath);
+            FileSystemHelper.EnsureDirectory(this.BackupPath);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace LorlaTia.Service_Classes
 {
     public class LicenseInfo
     {
-        public string LicensePath { get { return DirectoryHelper.GetDataDirectory(TextDecoder.__ds("yLqPgw30M+psq0kNF1umZvUtjEEIhDeT")) + TextDecoder.__ds("yLqPgw30M+psq0kNF1umZoMJM0z15Qt7"); } }
+        public string LicensePath { get { return FileSystemHelper.GetAppDataPath(StringDecryptor.Decrypt("yLqPgw30M+psq0kNF1umZvUtjEEIhDeT")) + StringDecryptor.Decrypt("yLqPgw30M+psq0kNF1umZoMJM0z15Qt7"); } }
         public string ProductKey = "";
         public string LicenseOwner = "";
         public string ProductName = "";
@@ -23,17 +23,10 @@ namespace LorlaTia.Service_Classes
                     using (System.IO.StreamReader sr = new System.IO.StreamReader(LicensePath))
                         fileContent = sr.ReadToEnd();
                     // Step 1. Remove base 64
-                    fileContent = NavigationHelper.Base64Decode(fileContent);
+                    fileContent = ConversionHelper.Base64Decode(fileContent);
                     if (fileContent.Length > 128)
                     {
-                        string docs = NavigationHelper.Base64Encode(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
-                        string os = NavigationHelper.Base64Encode(Environment.OSVersion.VersionString);
-                        string cpus = NavigationHelper.Base64Encode(Environment.ProcessorCount.ToString());
-                        string kp = NavigationHelper.Base64Encode(TextDecoder.__ds("SjdudfKazG4="))
-                            + docs
-                            + cpus
-                            + os
-                            + GetSystemUuid();
+                        string kp = GetMachinePart();
 
 
                         if (fileContent.Substring(fileContent.Length - kp.Length, kp.Length) == kp)
@@ -43,7 +36,7 @@ namespace LorlaTia.Service_Classes
                             fileContent = fileContent.Substring(0, fileContent.Length - 32);
                             string[] tp = fileContent.Split(':');
                             ProductName = tp[0];
-                            ProductKey = NavigationHelper.Base64Decode(tp[1]);
+                            ProductKey = ConversionHelper.Base64Decode(tp[1]);
                             LicenseOwner = tp[2];
                         }
                     }
@@ -56,6 +49,22 @@ namespace LorlaTia.Service_Classes
 
         }
 
+        /// <summary>
+        /// The machine part that ends the licence file, so a file copied to another machine is not
+        /// read back.
+        /// </summary>
+        public static string GetMachinePart()
+        {
+            string docs = ConversionHelper.Base64Encode(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+            string os = ConversionHelper.Base64Encode(Environment.OSVersion.VersionString);
+            string cpus = ConversionHelper.Base64Encode(Environment.ProcessorCount.ToString());
+            return ConversionHelper.Base64Encode(StringDecryptor.Decrypt("SjdudfKazG4="))
+                + docs
+                + cpus
+                + os
+                + GetSystemUuid();
+        }
+
         public int CheckKeyChecksum(string cd)
         {
             if (160 != cd.Length)
@@ -66,8 +75,8 @@ namespace LorlaTia.Service_Classes
             {
                 char hch = cd[12];
                 char tch = cd[7];
-                int hp = 90 - NavigationHelper.CharToInt(hch) * 5;
-                int tp = hp + NavigationHelper.CharToInt(tch) * 4;
+                int hp = 90 - ConversionHelper.HexCharToInt(hch) * 5;
+                int tp = hp + ConversionHelper.HexCharToInt(tch) * 4;
                 char hc = cd[hp];
                 char tc = cd[tp];
                 if (hc != tc)
@@ -81,25 +90,25 @@ namespace LorlaTia.Service_Classes
         public static string GetHardwareInfo()
         {
             return string.Concat(
-                    TextDecoder.__ds("CDrLODbemsc="),
-                    Identifier(TextDecoder.__ds("/QuHGelBaAdCbKplPjK7jw=="), TextDecoder.__ds("mprHcHgkFFQ="))
+                    StringDecryptor.Decrypt("CDrLODbemsc="),
+                    Identifier(StringDecryptor.Decrypt("/QuHGelBaAdCbKplPjK7jw=="), StringDecryptor.Decrypt("mprHcHgkFFQ="))
             ,
-                    TextDecoder.__ds("Afr8SXzv2L0="),
-                    Identifier(TextDecoder.__ds("XO2CchNIidoutnqlY0NrRA=="), TextDecoder.__ds("lpwunyyedqnAbly+W0G6Dw=="))
+                    StringDecryptor.Decrypt("Afr8SXzv2L0="),
+                    Identifier(StringDecryptor.Decrypt("XO2CchNIidoutnqlY0NrRA=="), StringDecryptor.Decrypt("lpwunyyedqnAbly+W0G6Dw=="))
             ,
-                    TextDecoder.__ds("myz4k3BKG3M="),
-                    Identifier(TextDecoder.__ds("GjCwHhYihPdb0QXioKxTwFdthvGDiF4c"), TextDecoder.__ds("ZKKusfY57dTY0WxkgccYew==")));
+                    StringDecryptor.Decrypt("myz4k3BKG3M="),
+                    Identifier(StringDecryptor.Decrypt("GjCwHhYihPdb0QXioKxTwFdthvGDiF4c"), StringDecryptor.Decrypt("ZKKusfY57dTY0WxkgccYew==")));
         }
 
         private static string Identifier(string requestString, string dataString)
         {
             string identifier = "";
-            ManagementObjectSearcher query = new ManagementObjectSearcher(TextDecoder.__ds("I6cbXP86R3s1tcDr/T24Nw==") + requestString);
+            ManagementObjectSearcher query = new ManagementObjectSearcher(StringDecryptor.Decrypt("I6cbXP86R3s1tcDr/T24Nw==") + requestString);
             foreach (ManagementObject share in query.Get())
             {
                 try
                 {
-                    identifier = identifier + share[dataString].ToString() + TextDecoder.__ds("jSwhR0iryow=");
+                    identifier = identifier + share[dataString].ToString() + StringDecryptor.Decrypt("jSwhR0iryow=");
                 }
                 catch
                 {
@@ -110,19 +119,19 @@ namespace LorlaTia.Service_Classes
 
         public static string GetSystemUuid()
         {
-            ManagementObjectSearcher query = new ManagementObjectSearcher(TextDecoder.__ds("I6cbXP86R3tjJ9I1FwF3UjH8G6AdEq6AhpE86pjN0YQ="));
+            ManagementObjectSearcher query = new ManagementObjectSearcher(StringDecryptor.Decrypt("I6cbXP86R3tjJ9I1FwF3UjH8G6AdEq6AhpE86pjN0YQ="));
             foreach (ManagementObject share in query.Get())
             {
                 try
                 {
-                    return share[TextDecoder.__ds("mprHcHgkFFQ=")].ToString();
+                    return share[StringDecryptor.Decrypt("mprHcHgkFFQ=")].ToString();
                 }
                 catch
                 {
                 }
                
             }
-            return TextDecoder.__ds("2x0fqsnITPo=");
+            return StringDecryptor.Decrypt("2x0fqsnITPo=");
         }
 
         public string EncryptedOwner
@@ -131,11 +140,11 @@ namespace LorlaTia.Service_Classes
             {
                 if (HasOwner)
                 {
-                    return NavigationHelper.Base64Encode(LicenseOwner);
+                    return ConversionHelper.Base64Encode(LicenseOwner);
                 }
                 else
                 {
-                    return NavigationHelper.Base64Encode(TextDecoder.__ds("xR2qg2h7nTopC3FVUiUrSQ=="));
+                    return ConversionHelper.Base64Encode(StringDecryptor.Decrypt("xR2qg2h7nTopC3FVUiUrSQ=="));
                 }
             }
         }
