@@ -37,7 +37,7 @@ namespace LorlaTia.Windows {
 
 			RegistrationResult result = null;
 			try {
-				result = JsonConvert.DeserializeObject<RegistrationResult>(answer ?? "");
+				result = JsonConvert.DeserializeObject<RegistrationResult>(answer);
 			}
 			catch {
 			}
@@ -51,8 +51,9 @@ namespace LorlaTia.Windows {
 			string content = AppInfo.ProductTitle + ":" + ConversionHelper.Base64Encode(result.Key) + ":" + email
 				+ result.Hash
 				+ LicenseInfo.GetMachinePart();
-			FileSystemHelper.EnsureDirectory(Path.GetDirectoryName(license.LicensePath));
-			File.WriteAllText(license.LicensePath, ConversionHelper.Base64Encode(content));
+			string licensePath = license.LicensePath;
+			FileSystemHelper.EnsureDirectory(Path.GetDirectoryName(licensePath));
+			File.WriteAllText(licensePath, ConversionHelper.Base64Encode(content));
 
 			MessageBox.Show("Thank you for registering.", Properties.Resources.AppName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
 			Close();
