@@ -25,4 +25,12 @@ public class TokenHelperTests
         Assert.False(TokenHelper.isTokenValid(token, otherKey, out email, out userData));
         Assert.Equal("", email);
     }
+
+    [Fact]
+    public void ExpiredTokenIsRefused()
+    {
+        string token = TokenHelper.generateToken(Key, "me@example.com", "x", -5);
+        string email, userData;
+        Assert.False(TokenHelper.isTokenValid(token, Key, out email, out userData));
+    }
 }

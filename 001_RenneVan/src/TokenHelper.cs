@@ -6,8 +6,7 @@ namespace RenneVan
 	public class TokenHelper
 	{
 		/// <summary>
-		/// securityKey must be Base64. Subtracting the epoch converted to local time from local now
-		/// gives seconds since 1970 UTC for exp.
+		/// securityKey must be Base64. exp is the expiry time in seconds since 1970 UTC.
 		/// </summary>
 		public static string generateToken(string securityKey, string username, string userData, int expireMinutes = 30)
 		{
@@ -20,7 +19,7 @@ namespace RenneVan
 			var payload = new Dictionary<string, object>() 
 			{
 				{ "email", username },
-				{ "exp",(long)(DateTime.Now.AddMinutes(expireMinutes1) - new DateTime(1970,1,1,0,0,0,0).ToLocalTime()).TotalSeconds},
+				{ "exp",(long)(DateTime.UtcNow.AddMinutes(expireMinutes1) - new DateTime(1970,1,1,0,0,0,DateTimeKind.Utc)).TotalSeconds},
 				{ "userData",userData}
 			};
 
@@ -30,8 +29,8 @@ namespace RenneVan
 		}
 
 		/// <summary>
-		/// Returns false on a bad signature or a missing email or userData claim. A securityKey
-		/// that is not Base64 throws before the try.
+		/// Returns false on a bad signature, a missing email or userData claim, or an exp claim
+		/// that is missing or has passed. A securityKey that is not Base64 throws before the try.
 		/// </summary>
 		public static bool isTokenValid(string token, string securityKey, out string username, out string userData)
 		{
@@ -44,6 +43,8 @@ namespace RenneVan
 
 				Dictionary<string, string> arr = (Dictionary<string, string>)Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(jsonPayload);
 
+				if (long.Parse(arr["exp"]) <= (long)(DateTime.UtcNow - new DateTime(1970,1,1,0,0,0,DateTimeKind.Utc)).TotalSeconds)
+					return false;
 				username = arr["email"];
 				userData = arr["userData"];
 				return true;
