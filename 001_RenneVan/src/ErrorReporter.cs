@@ -19,13 +19,13 @@ namespace RenneVan
 
             try {
                 // ex data
-                var param = StringDecryptor.Decrypt("e71bFBkKv3iQR8AjWx9R2tjRbGSBxxh7") + appId;
-                // The message, OS text and version are each Base64-encoded before they are joined
-                // into the form.
-                param += StringDecryptor.Decrypt("HkDn0cHoGPO5TtzjcnfMKQ==") + ConversionHelper.Base64Encode(report.exceptionData.Exception.Message);
-                param += StringDecryptor.Decrypt("eWln9GpGFII=") + ConversionHelper.Base64Encode(report.osInfo);
-                param += StringDecryptor.Decrypt("g0E3k3nEYOu8E2mMd32KkQ==") + ConversionHelper.Base64Encode(report.appVersion);
-                param += StringDecryptor.Decrypt("p4Qxz0p5y+4=") + saveJson;
+                var param = StringDecryptor.Decrypt("e71bFBkKv3iQR8AjWx9R2tjRbGSBxxh7") + WebUtility.UrlEncode(appId);
+                // The message, OS text and version are each Base64-encoded, and every value is
+                // URL-encoded before it is joined into the form.
+                param += StringDecryptor.Decrypt("HkDn0cHoGPO5TtzjcnfMKQ==") + WebUtility.UrlEncode(ConversionHelper.Base64Encode(report.exceptionData.Exception.Message));
+                param += StringDecryptor.Decrypt("eWln9GpGFII=") + WebUtility.UrlEncode(ConversionHelper.Base64Encode(report.osInfo));
+                param += StringDecryptor.Decrypt("g0E3k3nEYOu8E2mMd32KkQ==") + WebUtility.UrlEncode(ConversionHelper.Base64Encode(report.appVersion));
+                param += StringDecryptor.Decrypt("p4Qxz0p5y+4=") + WebUtility.UrlEncode(saveJson);
 
                 var postData = System.Text.Encoding.UTF8.GetBytes(param);
                 WebRequest clientPost = WebRequest.Create(StringDecryptor.Decrypt("OlrdDxMdBXmYztN98g+VYAWW1z9Irm2TDyoQ9aOFQvCDRLEbSzzhQgrblkuGkcG7"));

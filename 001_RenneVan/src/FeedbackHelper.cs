@@ -18,12 +18,12 @@ namespace RenneVan
             ConversionHelper.Base64Encode(JsonConvert.SerializeObject(feedbackReport));
 
             try {
-                string feedbackRequest = StringDecryptor.Decrypt("e78qHEdKk8zMB2TtJc4W0vpKkSNRmzv3") + licenseKey;
-                feedbackRequest += StringDecryptor.Decrypt("UibtEFTpZto=") + feedbackReport.Title;
-                feedbackRequest += StringDecryptor.Decrypt("JL23OfKz69xE86LfoRwCaA==") + feedbackReport.Description;
-                feedbackRequest += StringDecryptor.Decrypt("g0E3k3nEYOu8E2mMd32KkQ==") + feedbackReport.Email;
-                feedbackRequest += StringDecryptor.Decrypt("Kp6mhVAP6YG5TtzjcnfMKQ==") + feedbackReport.TagItem;
-                feedbackRequest += StringDecryptor.Decrypt("wHZGP2Y3hr1rVJDs19hcVw==") + feedbackReport.Name;
+                string feedbackRequest = StringDecryptor.Decrypt("e78qHEdKk8zMB2TtJc4W0vpKkSNRmzv3") + WebUtility.UrlEncode(licenseKey);
+                feedbackRequest += StringDecryptor.Decrypt("UibtEFTpZto=") + WebUtility.UrlEncode(feedbackReport.Title);
+                feedbackRequest += StringDecryptor.Decrypt("JL23OfKz69xE86LfoRwCaA==") + WebUtility.UrlEncode(feedbackReport.Description);
+                feedbackRequest += StringDecryptor.Decrypt("g0E3k3nEYOu8E2mMd32KkQ==") + WebUtility.UrlEncode(feedbackReport.Email);
+                feedbackRequest += StringDecryptor.Decrypt("Kp6mhVAP6YG5TtzjcnfMKQ==") + WebUtility.UrlEncode(feedbackReport.TagItem);
+                feedbackRequest += StringDecryptor.Decrypt("wHZGP2Y3hr1rVJDs19hcVw==") + WebUtility.UrlEncode(feedbackReport.Name);
 
                 // ContentLength below is set from this byte count, so the body must be written
                 // exactly as these bytes.

@@ -32,7 +32,7 @@ namespace RenneVan
 
       foreach (string key in parameters.AllKeys)
       {
-        query = query + key + "=" + parameters[key] + "&";
+        query = query + WebUtility.UrlEncode(key) + "=" + WebUtility.UrlEncode(parameters[key]) + "&";
       }
       query = query.Substring(0, query.Length - 1);
 
@@ -78,7 +78,7 @@ namespace RenneVan
       {
         // Each pair is prefixed with "&" and Substring(1) drops the first one. Example: a=1, b=2
         // gives "&a=1&b=2", then "a=1&b=2". No parameters leaves an empty body.
-        param = param + "&" + key + "=" + parameters[key];
+        param = param + "&" + WebUtility.UrlEncode(key) + "=" + WebUtility.UrlEncode(parameters[key]);
       }
       if (!String.IsNullOrEmpty(param) && 0 < param.Length)
       {
@@ -142,7 +142,7 @@ namespace RenneVan
       param = "";
       foreach (string key in parameters.AllKeys)
       {
-        param = param + "&" + key + "=" + parameters[key];
+        param = param + "&" + WebUtility.UrlEncode(key) + "=" + WebUtility.UrlEncode(parameters[key]);
       }
       if (!String.IsNullOrEmpty(param) && 0 < param.Length)
       {
