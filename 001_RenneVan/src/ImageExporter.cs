@@ -63,8 +63,8 @@ namespace RenneVan
         }
 
         /// <summary>
-        /// CacheOption OnLoad makes the image read the whole stream during EndInit, which is why
-        /// the stream can be disposed before returning.
+        /// The stream is rewound after saving. CacheOption OnLoad makes the image read the whole
+        /// stream during EndInit, which is why the stream can be disposed before returning.
         /// </summary>
         public static BitmapImage writeableBitmapToBitmapImage(WriteableBitmap wbm)
         {
@@ -74,6 +74,7 @@ namespace RenneVan
                 PngBitmapEncoder encoder = new PngBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(wbm));
                 encoder.Save(stream);
+                stream.Position = 0;
 
                 bmImage.BeginInit();
                 bmImage.CacheOption = BitmapCacheOption.OnLoad;
@@ -116,10 +117,15 @@ namespace RenneVan
                 // The stream is rewound so the image decodes the encoded data from its start.
                 memoryStream.Position = 0;
 
+                // An initialised image cannot be changed, so a new one is decoded with OnLoad
+                // before the stream is disposed.
+                src = new BitmapImage();
+                src.BeginInit();
                 src.CreateOptions = BitmapCreateOptions.PreservePixelFormat;
                 src.CacheOption = BitmapCacheOption.OnLoad;
                 src.StreamSource = memoryStream;
                 src.UriSource = null;
+                src.EndInit();
             }
             return src;
         }
