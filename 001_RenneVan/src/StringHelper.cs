@@ -74,7 +74,7 @@ namespace RenneVan
 					break;
 			}
 			for (int i = 0; i < length; i++)
-				password += ch[nextRandom(ch.Length-1)];
+				password += ch[nextRandom(ch.Length)];
 			return password;
 		}
 
@@ -278,7 +278,12 @@ namespace RenneVan
                 ms.Position = 0;
                 using (var zip = new System.IO.Compression.GZipStream(ms, System.IO.Compression.CompressionMode.Decompress))
                 {
-                    zip.Read(buffer, 0, buffer.Length);
+                    // Read may return fewer bytes than asked for, so it is called until the buffer
+                    // is full or the data ends.
+                    int read = 0;
+                    int count;
+                    while (read < buffer.Length && (count = zip.Read(buffer, read, buffer.Length - read)) > 0)
+                        read += count;
                 }
 
                 return Encoding.Unicode.GetString(buffer, 0, buffer.Length);
