@@ -26,15 +26,21 @@ namespace RenneVan
     {
       var collection = new Collection<Version>();
 
-      var subKey = Registry.LocalMachine.OpenSubKey(StringDecryptor.Decrypt("oHct6ZCfy/DA9EgDim5PcTx1Td9Tr4Zq+peRHEzjxpjLvFCgSAIWZoiRqMs6aXkD"));
-
-      if (subKey != null)
+      using (var subKey = Registry.LocalMachine.OpenSubKey(StringDecryptor.Decrypt("oHct6ZCfy/DA9EgDim5PcTx1Td9Tr4Zq+peRHEzjxpjLvFCgSAIWZoiRqMs6aXkD")))
       {
-        foreach (var versionKeyName in subKey.GetSubKeyNames())
+        if (subKey != null)
         {
-          AddFrameworkVersion(subKey.OpenSubKey(versionKeyName), versionKeyName, collection);
-          AddFrameworkVersion(subKey.OpenSubKey(versionKeyName).OpenSubKey(StringDecryptor.Decrypt("k37nNLt7Ex0=")), versionKeyName, collection);
-          AddFrameworkVersion(subKey.OpenSubKey(versionKeyName).OpenSubKey(StringDecryptor.Decrypt("GQDx0/AwIX0=")), versionKeyName, collection);
+          foreach (var versionKeyName in subKey.GetSubKeyNames())
+          {
+            using (var versionKey = subKey.OpenSubKey(versionKeyName))
+            using (var firstChildKey = versionKey.OpenSubKey(StringDecryptor.Decrypt("k37nNLt7Ex0=")))
+            using (var secondChildKey = versionKey.OpenSubKey(StringDecryptor.Decrypt("GQDx0/AwIX0=")))
+            {
+              AddFrameworkVersion(versionKey, versionKeyName, collection);
+              AddFrameworkVersion(firstChildKey, versionKeyName, collection);
+              AddFrameworkVersion(secondChildKey, versionKeyName, collection);
+            }
+          }
         }
       }
 
