@@ -45,7 +45,7 @@ namespace LorlaTia.DataClasses
                 try
                 {
                     string jsonConfig = File.ReadAllText(DataFolder + "config.txt");
-                    Connections = JsonConvert.DeserializeObject<ObservableCollection<DbConfig>>(jsonConfig);
+                    Connections = JsonConvert.DeserializeObject<ObservableCollection<DbConfig>>(jsonConfig) ?? new ObservableCollection<DbConfig>();
 
                 }
                 catch
@@ -67,7 +67,7 @@ namespace LorlaTia.DataClasses
                 try
                 {
                     string jsonConfig = File.ReadAllText(DataFolder + "settings.txt");
-                    Settings = JsonConvert.DeserializeObject<BackupSettings>(jsonConfig);
+                    Settings = JsonConvert.DeserializeObject<BackupSettings>(jsonConfig) ?? new BackupSettings();
                 }
                 catch
                 {
