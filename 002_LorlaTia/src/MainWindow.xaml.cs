@@ -317,13 +317,13 @@ namespace LorlaTia {
 				try {
 					SQLConnection.Open();
 
-					List<string> tableNames = new List<string>();
+					List<(string schemaName, string tableName)> tableNames = new List<(string schemaName, string tableName)>();
 
 					foreach(DataRow row in SQLConnection.GetSchema("Tables").Rows) {
-						// Column 2 of the "Tables" schema collection is TABLE_NAME. The catalog
-						// and schema columns come before it.
+						// Columns 1 and 2 of the "Tables" schema collection are TABLE_SCHEMA and
+						// TABLE_NAME. The catalog column comes before them.
 						var tableName = (string)row[2];
-						tableNames.Add(tableName);
+						tableNames.Add(((string)row[1], tableName));
 					}
 
 					int itermProgressIndex = 1;
@@ -332,12 +332,12 @@ namespace LorlaTia {
 					// uses it as the table bar's Maximum, not as a percent.
 					backgroundWorker.ReportProgress(tableNames.Count, new ProgressReport(ProgressStates.TableCount, "Tables: " + tableNames.Count, time_database_product.server, "Loading..."));
 
-					foreach(string tableName in tableNames) {
+					foreach(var (schemaName, tableName) in tableNames) {
 						List<Dictionary<string, object>> databaseResults = new List<Dictionary<string, object>>();
 						// Each name is wrapped in brackets, and any ']' inside it is doubled, so
 						// the whole name stays one identifier. For example, table a]b becomes
-						// [a]]b]. The schema part is always dbo.
-						string tableSource = "[" + time_database_product.db.Replace("]", "]]") + "].[dbo].[" + tableName.Replace("]", "]]") + "]";
+						// [a]]b]. The schema part is the table's own schema.
+						string tableSource = "[" + time_database_product.db.Replace("]", "]]") + "].[" + schemaName.Replace("]", "]]") + "].[" + tableName.Replace("]", "]]") + "]";
 
 						SqlCommand command = new SqlCommand("SELECT COUNT(*) FROM " + tableSource, SQLConnection);
 
@@ -359,8 +359,11 @@ namespace LorlaTia {
 						}
 
 						// One JSON array per table, with one object per row keyed by column name.
-						// The whole table is held in memory before it is written.
-						File.WriteAllText(backupFolderPath + @"\" + tableName + ".json", JsonConvert.SerializeObject(databaseResults));
+						// The whole table is held in memory before it is written. A table outside
+						// dbo has its schema in front of the file name, so that tables of the same
+						// name in two schemas write two files.
+						string fileName = "dbo" == schemaName ? tableName : schemaName + "." + tableName;
+						File.WriteAllText(backupFolderPath + @"\" + fileName + ".json", JsonConvert.SerializeObject(databaseResults));
 
 						backgroundWorker.ReportProgress(
 							itermProgressIndex++,
