@@ -395,6 +395,9 @@ namespace LorlaTia {
 						new ProgressReport(ProgressStates.DbDone, "DB " + time_database_product.db + " Error: " + exception.Message,
 						time_database_product.server, "-"));
 				}
+				finally {
+					SQLConnection.Dispose();
+				}
 				backgroundWorker.ReportProgress(
 					00,
 					new ProgressReport(ProgressStates.Info, "===", "-", "-"));
@@ -676,13 +679,15 @@ namespace LorlaTia {
 				if(appModel.Settings.StartAutomatically) {
 					string executablePath = Assembly.GetExecutingAssembly().Location;
 					string startupRegistryPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
-					Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(startupRegistryPath, true);
-					key.SetValue(Properties.Resources.AppName, executablePath);
+					using(Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(startupRegistryPath, true)) {
+						key.SetValue(Properties.Resources.AppName, executablePath);
+					}
 				}
 				else {
 					string startupRegistryPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
-					Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(startupRegistryPath, true);
-					key.DeleteValue(Properties.Resources.AppName);
+					using(Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(startupRegistryPath, true)) {
+						key.DeleteValue(Properties.Resources.AppName);
+					}
 				}
 			}
 			catch {
