@@ -223,7 +223,18 @@ namespace LorlaTia {
 			DataContext = null;
 			DataContext = appModel;
 
-			RunButton.Content = "OK";
+			// A failure outside the per-database try ends the run with e.Error set. It is logged,
+			// and the button shows how the run ended.
+			if(e.Error != null) {
+				LogList.Items.Add(new ListBoxItem { Content = "Error: " + e.Error.Message });
+				RunButton.Content = "Error";
+			}
+			else if(e.Cancelled) {
+				RunButton.Content = "Cancelled";
+			}
+			else {
+				RunButton.Content = "OK";
+			}
 
 			// When started with /backup, the window closes once the run ends. IsExit is set first
 			// so the closing handler does not just hide the window to the tray.
@@ -464,6 +475,11 @@ namespace LorlaTia {
 		private void BackupNowButtonClicked(object sender, RoutedEventArgs e) {
 			ProgressTabs.SelectedIndex = 1;
 			MainTabs.SelectedIndex = 0;
+			// A run already in progress is shown and left to finish; the worker takes one run at
+			// a time.
+			if(bw.IsBusy) {
+				return;
+			}
 			DatabaseProgressBar.Minimum = 0;
 			// The database bar counts configurations. Each DbDone report sets its value to the
 			// count done so far.
@@ -477,9 +493,9 @@ namespace LorlaTia {
 			eventStartTime = DateTime.Now;
 			eventTimer.Start();
 
-			// The configuration collection itself is handed to the worker, which enumerates it on
-			// another thread.
-			bw.RunWorkerAsync(appModel.Connections);
+			// The worker enumerates a copy of the configuration collection on another thread, so
+			// adding or deleting a configuration during the run does not change it.
+			bw.RunWorkerAsync(new ObservableCollection<DbConfig>(appModel.Connections));
 		}
 		#endregion
 
