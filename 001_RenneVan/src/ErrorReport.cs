@@ -26,22 +26,22 @@ namespace RenneVan
     {
       var collection = new Collection<Version>();
 
-      using (var subKey = Registry.LocalMachine.OpenSubKey(StringDecryptor.Decrypt("oHct6ZCfy/DA9EgDim5PcTx1Td9Tr4Zq+peRHEzjxpjLvFCgSAIWZoiRqMs6aXkD")))
+      var subKey = Registry.LocalMachine.OpenSubKey(StringDecryptor.Decrypt("oHct6ZCfy/DA9EgDim5PcTx1Td9Tr4Zq+peRHEzjxpjLvFCgSAIWZoiRqMs6aXkD"));
+
+      if (subKey != null)
       {
-        if (subKey != null)
+        foreach (var versionKeyName in subKey.GetSubKeyNames())
         {
-          foreach (var versionKeyName in subKey.GetSubKeyNames())
+          using (var versionKey = subKey.OpenSubKey(versionKeyName))
+          using (var firstChildKey = versionKey.OpenSubKey(StringDecryptor.Decrypt("k37nNLt7Ex0=")))
+          using (var secondChildKey = versionKey.OpenSubKey(StringDecryptor.Decrypt("GQDx0/AwIX0=")))
           {
-            using (var versionKey = subKey.OpenSubKey(versionKeyName))
-            using (var firstChildKey = versionKey.OpenSubKey(StringDecryptor.Decrypt("k37nNLt7Ex0=")))
-            using (var secondChildKey = versionKey.OpenSubKey(StringDecryptor.Decrypt("GQDx0/AwIX0=")))
-            {
-              AddFrameworkVersion(versionKey, versionKeyName, collection);
-              AddFrameworkVersion(firstChildKey, versionKeyName, collection);
-              AddFrameworkVersion(secondChildKey, versionKeyName, collection);
-            }
+            AddFrameworkVersion(versionKey, versionKeyName, collection);
+            AddFrameworkVersion(firstChildKey, versionKeyName, collection);
+            AddFrameworkVersion(secondChildKey, versionKeyName, collection);
           }
         }
+        subKey.Dispose();
       }
 
       return collection;
