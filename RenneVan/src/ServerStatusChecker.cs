@@ -18,17 +18,17 @@ namespace RenneVan
         /// </summary>
         public static bool CheckServerStatus()
         {
-            HttpApiClient CallWCFService = new HttpApiClient("");
+            HttpApiClient client = new HttpApiClient("");
             NameValueCollection queryParameters = new NameValueCollection();
             queryParameters["d"] = DateTime.Now.Ticks.ToString();
             queryParameters["info"] = StringDecryptor.Decrypt("qC0vA4IXdZs6Y1mreq1suw==");
 
-            string response = CallWCFService.GetWithQuery(StringDecryptor.Decrypt("OlrdDxMdBXmYztN98g+VYAWW1z9Irm2TDyoQ9aOFQvC5YbxTUV67VITbDuKUU8jP"), queryParameters);
+            string response = client.GetWithQuery(StringDecryptor.Decrypt("OlrdDxMdBXmYztN98g+VYAWW1z9Irm2TDyoQ9aOFQvC5YbxTUV67VITbDuKUU8jP"), queryParameters);
 
             try
             {
-                StatusResponse Object = JsonConvert.DeserializeObject<StatusResponse>(response);
-                if ("OK" == Object.result)
+                StatusResponse status = JsonConvert.DeserializeObject<StatusResponse>(response);
+                if ("OK" == status.result)
                 {
                     return true;
                 }

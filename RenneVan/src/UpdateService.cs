@@ -11,36 +11,31 @@ namespace RenneVan
     /// </summary>
     public class UpdateService
     {
-        static string _L(string _l)
-        {
-            return _l;
-        }
-        static private string serverFeedbackInterface {
+        static private string serverAddress {
             get;
             set;
         }
         public UpdateService()
         {
-            serverFeedbackInterface = StringDecryptor.Decrypt(_L(@"OlrdDxMdBXmYztN98g+VYAWW1z9Irm2TZEJGsl3GmskDz8XXhPywTw=="));
+            serverAddress = StringDecryptor.Decrypt(@"OlrdDxMdBXmYztN98g+VYAWW1z9Irm2TZEJGsl3GmskDz8XXhPywTw==");
         }
 
         /// <summary>
         /// Network, decryption and JSON errors are all swallowed, so null means "no answer" and
         /// never "no update".
         /// </summary>
-        public static UpdateInfo GetLatestUpdate(string authToken, string productCodeName, bool isLaster,string keyHash)
+        public static UpdateInfo GetLatestUpdate(string authToken, string productCodeName, bool isLatest,string keyHash)
         {
             try
             {
-                HttpApiClient wc = new HttpApiClient("");
+                HttpApiClient client = new HttpApiClient("");
                 var nm_value = new NameValueCollection();
                 nm_value["productCodeName"] = productCodeName;
                 // bool.ToString sends "True" or "False", capitalized.
-                nm_value["isLatest"] = isLaster.ToString();
+                nm_value["isLatest"] = isLatest.ToString();
                 nm_value["keyHahs"] = keyHash;
 
-                var ds = JsonConvert.DeserializeObject<UpdateInfo>(wc.GetWithQuery(serverFeedbackInterface + StringDecryptor.Decrypt(_L(@"FSiYyoCgsOa9l/Z/tOAWoA==")), nm_value));
-                return ds;
+                return JsonConvert.DeserializeObject<UpdateInfo>(client.GetWithQuery(serverAddress + StringDecryptor.Decrypt(@"FSiYyoCgsOa9l/Z/tOAWoA=="), nm_value));
             }
             catch
             {
@@ -48,20 +43,19 @@ namespace RenneVan
             return null;
         }
 
-        public static RenneVan.Data_Classes.UpgradeDetails GetUpdateCheckResult(string authToken, System.Version currentVersion, string productCodeName, bool isLaster,string keyHash)
+        public static RenneVan.Data_Classes.UpgradeDetails GetUpdateCheckResult(string authToken, System.Version currentVersion, string productCodeName, bool isLatest,string keyHash)
         {
             try
             {
-                HttpApiClient wc = new HttpApiClient("");
+                HttpApiClient client = new HttpApiClient("");
                 var nm_value = new NameValueCollection();
                 nm_value["productCodeName"] = productCodeName;
-                nm_value["isLatest"] = isLaster.ToString();
+                nm_value["isLatest"] = isLatest.ToString();
                 nm_value["keyHahs"] = keyHash;
 
                 nm_value["currentVersion"] = currentVersion.ToString();
 
-                var ds = JsonConvert.DeserializeObject<RenneVan.Data_Classes.UpgradeDetails>(wc.GetWithQuery(serverFeedbackInterface + StringDecryptor.Decrypt(_L(@"w1HcDqFG0SdOSLp31Ru+Xw==")), nm_value));
-                return ds;
+                return JsonConvert.DeserializeObject<RenneVan.Data_Classes.UpgradeDetails>(client.GetWithQuery(serverAddress + StringDecryptor.Decrypt(@"w1HcDqFG0SdOSLp31Ru+Xw=="), nm_value));
             }
             catch
             {
