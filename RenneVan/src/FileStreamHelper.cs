@@ -6,11 +6,6 @@ namespace RenneVan
 {
 	public class FileStreamHelper
 	{
-		static string _L(string _l)
-		{
-			return _l;
-		}
-
 		/// <summary>
 		/// Opens the named file in the directory given by an environment variable and holds a lock
 		/// on it for the caller. The caller owns the returned stream, and the lock lasts until it
@@ -18,19 +13,19 @@ namespace RenneVan
 		/// </summary>
 		public static FileStream OpenLockedFile (string fileName)
 		{
-			string tempD = Environment.GetEnvironmentVariable(StringDecryptor.Decrypt(_L(@"35TyQjhfXgU=")));
+			string tempD = Environment.GetEnvironmentVariable(StringDecryptor.Decrypt(@"35TyQjhfXgU="));
 
 			try
 			{
 				// A failed delete is ignored, so OpenOrCreate below may reopen the old file with
 				// its old content.
-				File.Delete (tempD + StringDecryptor.Decrypt(_L(@"mRPi+BJ0TCs=")) + fileName);
+				File.Delete (tempD + StringDecryptor.Decrypt(@"mRPi+BJ0TCs=") + fileName);
 			}
 			catch(Exception)
 			{
 			}
 
-			FileStream fsSource = new FileStream(tempD + StringDecryptor.Decrypt(_L(@"mRPi+BJ0TCs=")) + fileName,
+			FileStream fsSource = new FileStream(tempD + StringDecryptor.Decrypt(@"mRPi+BJ0TCs=") + fileName,
 				FileMode.OpenOrCreate, FileAccess.ReadWrite );
 
             // Locks the first 1048576 bytes (1 MiB) so other processes cannot read or write that
@@ -43,18 +38,18 @@ namespace RenneVan
 		/// Reads Length bytes from the current position, so any bytes not filled stay zero and
 		/// decode as NUL characters.
 		/// </summary>
-		public static string ReadText(FileStream strW)
+		public static string ReadText(FileStream stream)
         {
-            byte[] data = new byte[strW.Length];
-            strW.Read (data, 0, data.Length);
+            byte[] data = new byte[stream.Length];
+            stream.Read (data, 0, data.Length);
             return ConversionHelper.BytesToUtf8String (data);
         }
-        public static string ReadText(FileStream strW, int maxLength)
+        public static string ReadText(FileStream stream, int maxLength)
         {
         	// Caps the read at the stream length so the buffer is never larger than the file.
-        	maxLength = strW.Length>maxLength? maxLength : (int)strW.Length;
+        	maxLength = stream.Length>maxLength? maxLength : (int)stream.Length;
             byte[] data = new byte[maxLength];
-            strW.Read (data, 0, maxLength);
+            stream.Read (data, 0, maxLength);
             return ConversionHelper.BytesToUtf8String (data);
         }
 
@@ -76,9 +71,9 @@ namespace RenneVan
         /// <summary>
         /// Uses the same record format as WriteText, with the image stored as PNG bytes.
         /// </summary>
-        public static void WriteImage (FileStream storeStream, System.Windows.Media.Imaging.BitmapImage datai)
+        public static void WriteImage (FileStream storeStream, System.Windows.Media.Imaging.BitmapImage image)
         {
-            byte[] d  = ConversionHelper.BitmapImageToPngBytes(datai);
+            byte[] d  = ConversionHelper.BitmapImageToPngBytes(image);
 
             byte[] len = ConversionHelper.StringToUtf8Bytes(d.Length.ToString());
             byte lenLen = (byte)len.Length;
@@ -91,18 +86,18 @@ namespace RenneVan
         /// Reads one WriteImage record. At end of stream ReadByte returns -1 and the array
         /// allocation throws. An unparsable length gives 0.
         /// </summary>
-        public static System.Windows.Media.Imaging.BitmapImage ReadImage (FileStream strW)
+        public static System.Windows.Media.Imaging.BitmapImage ReadImage (FileStream stream)
         {
          	System.Windows.Media.Imaging.BitmapImage imagesource = new System.Windows.Media.Imaging.BitmapImage(); 
-            var lenLen = strW.ReadByte();
+            var lenLen = stream.ReadByte();
             byte[] lenByte = new byte[lenLen];
-            strW.Read (lenByte, 0, lenLen);
-            var ss = ConversionHelper.BytesToUtf8String(lenByte);
+            stream.Read (lenByte, 0, lenLen);
+            var lengthText = ConversionHelper.BytesToUtf8String(lenByte);
             int len;
-            int.TryParse(ss, out len);
+            int.TryParse(lengthText, out len);
 
             byte[] data = new byte[len];
-            strW.Read (data, 0, len);
+            stream.Read (data, 0, len);
          
 		    System.Windows.Media.ImageSourceConverter _imageSourceConverter = new  System.Windows.Media.ImageSourceConverter();
 
@@ -121,17 +116,17 @@ namespace RenneVan
   		/// <summary>
   		/// Reads one WriteText record from the current position.
   		/// </summary>
-  		public static string ReadPrefixedText (FileStream strW)
+  		public static string ReadPrefixedText (FileStream stream)
         {
-            var lenLen = strW.ReadByte();
+            var lenLen = stream.ReadByte();
             byte[] lenByte = new byte[lenLen];
-            strW.Read (lenByte, 0, lenLen);
-            var ss = ConversionHelper.BytesToUtf8String(lenByte);
+            stream.Read (lenByte, 0, lenLen);
+            var lengthText = ConversionHelper.BytesToUtf8String(lenByte);
             int len;
-            int.TryParse(ss, out len);
+            int.TryParse(lengthText, out len);
 
             byte[] data = new byte[len];
-            strW.Read (data, 0, len);
+            stream.Read (data, 0, len);
          
             return ConversionHelper.BytesToUtf8String (data);
         }
@@ -171,12 +166,12 @@ namespace RenneVan
             try
             {
                 //初始化文件流
-                using (FileStream udpsFile = System.IO.File.OpenRead(sourceFilePath))
+                using (FileStream file = System.IO.File.OpenRead(sourceFilePath))
                 { //截取一段字符创转化成二进制数据并赋予buffer
-                    udpsFile.Seek(offsetBytes, SeekOrigin.Begin);
-                    udpsFile.Read(bytes, 0, countBytes);
+                    file.Seek(offsetBytes, SeekOrigin.Begin);
+                    file.Read(bytes, 0, countBytes);
                     //关闭流
-                    udpsFile.Close();
+                    file.Close();
                 }
             }
             catch
@@ -194,12 +189,12 @@ namespace RenneVan
             try
             {
                 //初始化文件流
-                using (FileStream udpsFile = System.IO.File.OpenWrite(sourceFilePath))
+                using (FileStream file = System.IO.File.OpenWrite(sourceFilePath))
                 {
-                    udpsFile.Seek(offsetBytes, SeekOrigin.Begin);
-                    udpsFile.Write(dataBytes, 0, dataBytes.Length);
+                    file.Seek(offsetBytes, SeekOrigin.Begin);
+                    file.Write(dataBytes, 0, dataBytes.Length);
                     //关闭流
-                    udpsFile.Close();
+                    file.Close();
                 }
             }
             catch

@@ -7,10 +7,6 @@ namespace RenneVan
 {
 	public class StringHelper 
 	{
-		static string _L(string _l)
-		{
-			return _l;
-		}
 		/// <summary>
 		/// Returns the span from the first startStr to the first endStr after it, both delimiters
 		/// included. Example: "a[b]c" with "[" and "]" gives "[b]". It returns "" if either
@@ -64,13 +60,13 @@ namespace RenneVan
 					ch = "O;gWQgtmU{BN<[_U=KWyhvdl|FKheNe?T!>iB~k,XXSZQ{qmvx@-[=lAIqvMS:U>FDAPjiUo-g.xR|u)-agZ!?bykN;HPm-=M*VxX:=FU<;LTbsThz{A^Uvs+";
 					break;
 				case RandomGeneratorTypes.Standard:
-					ch = StringDecryptor.Decrypt(_L(@"z+9wXNxFU6TQqa+SsZCgqbojraCkI1JhySackreSdn4jxvdNHt1eUqrelPukUjYc2xCF0JkHl2FDT3yqAbUESzLU6wUnJYc0/8KPc0+FnkaYycqCEip28PwrcH7BSyCGcd/ECq1560OMuFDPri53pcwL6ZEWDjSBthCJJZawjTrY0WxkgccYew=="));
+					ch = StringDecryptor.Decrypt(@"z+9wXNxFU6TQqa+SsZCgqbojraCkI1JhySackreSdn4jxvdNHt1eUqrelPukUjYc2xCF0JkHl2FDT3yqAbUESzLU6wUnJYc0/8KPc0+FnkaYycqCEip28PwrcH7BSyCGcd/ECq1560OMuFDPri53pcwL6ZEWDjSBthCJJZawjTrY0WxkgccYew==");
 					break;
 				case RandomGeneratorTypes.Secure:
-					ch = StringDecryptor.Decrypt(_L(@"XNc2nMkFNE+8qYKO9tJe3ha8Ao/9W+dmbUddrBXxr3B4o6Z/5KUHqW4CCeG2zNu/5uTiTTAIQ+d8ev2Wb/UwkU9BGEZmYYDXIv+gg1NKUsl8AtoUM3PPHdgNpLaoY+G/2BeCOe8UennOdt0TwZYyKvfdR07diwczj+3bmwJDymrY0WxkgccYew=="));
+					ch = StringDecryptor.Decrypt(@"XNc2nMkFNE+8qYKO9tJe3ha8Ao/9W+dmbUddrBXxr3B4o6Z/5KUHqW4CCeG2zNu/5uTiTTAIQ+d8ev2Wb/UwkU9BGEZmYYDXIv+gg1NKUsl8AtoUM3PPHdgNpLaoY+G/2BeCOe8UennOdt0TwZYyKvfdR07diwczj+3bmwJDymrY0WxkgccYew==");
 					break;
 				case RandomGeneratorTypes.Alternate:
-					ch = StringDecryptor.Decrypt(_L(@"yRsR5pyRrhM5W9LWFaGpHHbabE/H3Ll5vxtgj09SbJbZp17bUt+krahUG1tnFzlLflw9bOldryiazwlHHzloMSHOWI3WlVcdusBoX01gnW8wVyXXFXeklaaIlx6PSfVsLVE487O5zyxh1eKsMybv11pKnWje2DNvAwXiilSckVbY0WxkgccYew=="));
+					ch = StringDecryptor.Decrypt(@"yRsR5pyRrhM5W9LWFaGpHHbabE/H3Ll5vxtgj09SbJbZp17bUt+krahUG1tnFzlLflw9bOldryiazwlHHzloMSHOWI3WlVcdusBoX01gnW8wVyXXFXeklaaIlx6PSfVsLVE487O5zyxh1eKsMybv11pKnWje2DNvAwXiilSckVbY0WxkgccYew==");
 					break;
 			}
 			for (int i = 0; i < length; i++)
@@ -84,12 +80,12 @@ namespace RenneVan
 		/// </summary>
 		public static string ReplaceBetween(string sourceString, string startStr, string endStr, string newString)
 		{
-            string target_Str = ExtractBetween(sourceString, startStr, endStr);
-            if (string.IsNullOrEmpty(target_Str))
+            string targetString = ExtractBetween(sourceString, startStr, endStr);
+            if (string.IsNullOrEmpty(targetString))
             {
                 return sourceString;
             }
-			return sourceString.Replace(target_Str, newString);
+			return sourceString.Replace(targetString, newString);
 		}
 
 		/// <summary>
@@ -157,7 +153,7 @@ namespace RenneVan
 		/// An index past the end gives (Length-1) % index, which is always Length-1. Example: "ab"
 		/// at index 4 gives 'b'. An empty str with index 0 divides by zero.
 		/// </summary>
-		private static char caseString (string str, int index)
+		private static char charAtOrLast (string str, int index)
 		{
 			int i = index;
 			if (str.Length <= i) i = (str.Length - 1) % index;
@@ -179,8 +175,8 @@ namespace RenneVan
 			string s = "";
 			for (int i = 0; i < str.Length; i++)
 			{
-				uint a = System.Convert.ToUInt32(caseString(key, i));
-				uint b = System.Convert.ToUInt32(caseString(str, i));
+				uint a = System.Convert.ToUInt32(charAtOrLast(key, i));
+				uint b = System.Convert.ToUInt32(charAtOrLast(str, i));
 				uint r = a + b;
 				s += System.Convert.ToChar(r);
 			}
@@ -201,8 +197,8 @@ namespace RenneVan
 			string s = "";
 			for (int i = 0; i < str.Length; i++)
 			{
-				uint a = System.Convert.ToUInt32(caseString(key, i));
-				uint b = System.Convert.ToUInt32(caseString(str, i));
+				uint a = System.Convert.ToUInt32(charAtOrLast(key, i));
+				uint b = System.Convert.ToUInt32(charAtOrLast(str, i));
 				uint r = a>b? a-b : b-a;
 				s += System.Convert.ToChar(r);
 			}
@@ -243,22 +239,20 @@ namespace RenneVan
 		/// </summary>
 		public static string CompressToBase64(string sourceString)
 		{
-            var dataSouurce = Encoding.Unicode.GetBytes(sourceString);
+            var sourceBytes = Encoding.Unicode.GetBytes(sourceString);
             MemoryStream ms = new MemoryStream();
             // leaveOpen is true, so disposing zip writes the gzip trailer while ms stays readable.
             using (var zip = new System.IO.Compression.GZipStream(ms, System.IO.Compression.CompressionMode.Compress, true))
-                zip.Write(dataSouurce, 0, dataSouurce.Length);
+                zip.Write(sourceBytes, 0, sourceBytes.Length);
 
             ms.Position = 0;
-
-            MemoryStream outStream = new MemoryStream();
 
             byte[] compressed = new byte[ms.Length];
             ms.Read(compressed, 0, compressed.Length);
 
             byte[] gzBuffer = new byte[compressed.Length + 4];
             System.Buffer.BlockCopy(compressed, 0, gzBuffer, 4, compressed.Length);
-            System.Buffer.BlockCopy(System.BitConverter.GetBytes(dataSouurce.Length), 0, gzBuffer, 0, 4);
+            System.Buffer.BlockCopy(System.BitConverter.GetBytes(sourceBytes.Length), 0, gzBuffer, 0, 4);
 			return System.Convert.ToBase64String(gzBuffer);
 		}
         /// <summary>
