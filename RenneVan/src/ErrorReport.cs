@@ -53,24 +53,24 @@ namespace RenneVan
       // any leading "v" removed, e.g. "v4.0" gives "4.0". Duplicates are added once.
       if (versionKey != null && Convert.ToString(versionKey.GetValue(StringDecryptor.Decrypt("apr4OnejBFw="))) == "1")
       {
-        var pStrVer = Convert.ToString(versionKey.GetValue(StringDecryptor.Decrypt("M1qBpDQ4E5c=")));
+        var versionText = Convert.ToString(versionKey.GetValue(StringDecryptor.Decrypt("M1qBpDQ4E5c=")));
 
-        if (string.IsNullOrEmpty(pStrVer))
+        if (string.IsNullOrEmpty(versionText))
         {
           if (versionKeyName.StartsWith("v"))
           {
-            pStrVer = versionKeyName.Substring(1);
+            versionText = versionKeyName.Substring(1);
           }
           else
           {
-            pStrVer = versionKeyName;
+            versionText = versionKeyName;
           }
         }
 
-        var pVer = new Version(pStrVer);
-        if (!versions.Contains(pVer))
+        var version = new Version(versionText);
+        if (!versions.Contains(version))
         {
-          versions.Add(pVer);
+          versions.Add(version);
         }
       }
     }

@@ -170,7 +170,7 @@ namespace RenneVan
                 foreach (byte b in hash) sb.Append(b.ToString("x2"));
             } finally {
                 if (algorithm != null) {
-                    ((IDisposable)algorithm).Dispose();
+                    algorithm.Dispose();
                 }
             }
             return sb.ToString();
