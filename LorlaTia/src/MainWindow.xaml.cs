@@ -245,16 +245,16 @@ namespace LorlaTia {
 		}
 
 		private void WorkerProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e) {
-			ProgressReport object_ProgressStatus = e.UserState as ProgressReport;
-			ListBoxItem database_message = new ListBoxItem {
-				Content = object_ProgressStatus.comments
+			ProgressReport progressReport = e.UserState as ProgressReport;
+			ListBoxItem logItem = new ListBoxItem {
+				Content = progressReport.comments
 			};
-			LogList.Items.Add(database_message);
-			LogList.ScrollIntoView(database_message);
-			ServerText.Text = object_ProgressStatus.server;
-			DatabaseText.Text = object_ProgressStatus.database;
+			LogList.Items.Add(logItem);
+			LogList.ScrollIntoView(logItem);
+			ServerText.Text = progressReport.server;
+			DatabaseText.Text = progressReport.database;
 
-			switch(object_ProgressStatus.state) {
+			switch(progressReport.state) {
 				case ProgressStates.DbDone:
 					DatabaseProgressBar.Value = e.ProgressPercentage;
 					break;
@@ -286,11 +286,11 @@ namespace LorlaTia {
 		}
 
 		private void WorkerDoWork(object sender, System.ComponentModel.DoWorkEventArgs e) {
-			ObservableCollection<DbConfig> Product_Configuration = e.Argument as ObservableCollection<DbConfig>;
+			ObservableCollection<DbConfig> configurations = e.Argument as ObservableCollection<DbConfig>;
 			BackgroundWorker backgroundWorker = sender as BackgroundWorker;
-			int l_total_prodcut_index = 1;
+			int databaseIndex = 1;
 
-			foreach(DbConfig time_database_product in Product_Configuration) {
+			foreach(DbConfig configuration in configurations) {
 				// Cancellation is only checked before each database. A database already being
 				// copied runs to the end.
 				if(backgroundWorker.CancellationPending) {
@@ -300,15 +300,15 @@ namespace LorlaTia {
 
 				// Info reports pass 0 because the handler moves no bar for them.
 				backgroundWorker.ReportProgress(
-					00,
+					0,
 					new ProgressReport(
 						ProgressStates.Info,
-						"DB: " + time_database_product.db, time_database_product.server, "Loading..."));
+						"DB: " + configuration.db, configuration.server, "Loading..."));
 
 				// The server name becomes a folder name. '\', '*' and '?' are not valid inside a
 				// single folder name, so each becomes '_'. For example, host\SQLEXPRESS gives the
 				// folder host_SQLEXPRESS.
-				string backupFolderPath = time_database_product.server;
+				string backupFolderPath = configuration.server;
 				backupFolderPath = backupFolderPath.Replace("\\", "_");
 				backupFolderPath = backupFolderPath.Replace("*", "_");
 				backupFolderPath = backupFolderPath.Replace("?", "_");
@@ -316,54 +316,54 @@ namespace LorlaTia {
 				// BackupPath ending in '\', which ChangeFolderClicked adds.
 				backupFolderPath = appModel.Settings.BackupPath + backupFolderPath;
 				FileSystemHelper.EnsureDirectory(backupFolderPath);
-				backupFolderPath = backupFolderPath + @"\" + time_database_product.db;
+				backupFolderPath = backupFolderPath + @"\" + configuration.db;
 				FileSystemHelper.EnsureDirectory(backupFolderPath);
 				// Each run gets its own folder named to the second. Two runs within the same
 				// second share a folder.
 				backupFolderPath = backupFolderPath + @"\" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss");
 				FileSystemHelper.EnsureDirectory(backupFolderPath);
 
-				SqlConnection SQLConnection = new SqlConnection(BuildConnectionString(time_database_product.server, time_database_product.db, time_database_product.user, time_database_product.password));
+				SqlConnection connection = new SqlConnection(BuildConnectionString(configuration.server, configuration.db, configuration.user, configuration.password));
 
 				try {
-					SQLConnection.Open();
+					connection.Open();
 
 					List<(string schemaName, string tableName)> tableNames = new List<(string schemaName, string tableName)>();
 
-					foreach(DataRow row in SQLConnection.GetSchema("Tables").Rows) {
+					foreach(DataRow row in connection.GetSchema("Tables").Rows) {
 						// Columns 1 and 2 of the "Tables" schema collection are TABLE_SCHEMA and
 						// TABLE_NAME. The catalog column comes before them.
 						var tableName = (string)row[2];
 						tableNames.Add(((string)row[1], tableName));
 					}
 
-					int itermProgressIndex = 1;
+					int tableIndex = 1;
 
 					// The percentage argument carries the table count here. The TableCount case
 					// uses it as the table bar's Maximum, not as a percent.
-					backgroundWorker.ReportProgress(tableNames.Count, new ProgressReport(ProgressStates.TableCount, "Tables: " + tableNames.Count, time_database_product.server, "Loading..."));
+					backgroundWorker.ReportProgress(tableNames.Count, new ProgressReport(ProgressStates.TableCount, "Tables: " + tableNames.Count, configuration.server, "Loading..."));
 
 					foreach(var (schemaName, tableName) in tableNames) {
 						List<Dictionary<string, object>> databaseResults = new List<Dictionary<string, object>>();
 						// Each name is wrapped in brackets, and any ']' inside it is doubled, so
 						// the whole name stays one identifier. For example, table a]b becomes
 						// [a]]b]. The schema part is the table's own schema.
-						string tableSource = "[" + time_database_product.db.Replace("]", "]]") + "].[" + schemaName.Replace("]", "]]") + "].[" + tableName.Replace("]", "]]") + "]";
+						string tableSource = "[" + configuration.db.Replace("]", "]]") + "].[" + schemaName.Replace("]", "]]") + "].[" + tableName.Replace("]", "]]") + "]";
 
-						SqlCommand command = new SqlCommand("SELECT COUNT(*) FROM " + tableSource, SQLConnection);
+						SqlCommand command = new SqlCommand("SELECT COUNT(*) FROM " + tableSource, connection);
 
 						object count = command.ExecuteScalar();
 						// The row count rides in the percentage slot. The TableRows case ignores
 						// it, so only the log line shows it.
 						backgroundWorker.ReportProgress((int)count, new ProgressReport(ProgressStates.TableRows,
-									"Table: " + tableName + "; Rows: " + count, time_database_product.server, tableName));
+									"Table: " + tableName + "; Rows: " + count, configuration.server, tableName));
 
-						SqlCommand l_SQLCommand = new SqlCommand("SELECT * FROM " + tableSource, SQLConnection);
-						using(SqlDataReader l_SqlDataReader = l_SQLCommand.ExecuteReader()) {
-							while(l_SqlDataReader.Read()) {
+						SqlCommand selectCommand = new SqlCommand("SELECT * FROM " + tableSource, connection);
+						using(SqlDataReader reader = selectCommand.ExecuteReader()) {
+							while(reader.Read()) {
 								Dictionary<string, object> row = new Dictionary<string, object>();
-								for(int iFieldCount = 0; iFieldCount < l_SqlDataReader.FieldCount; iFieldCount++) {
-									row.Add(l_SqlDataReader.GetName(iFieldCount), l_SqlDataReader.GetValue(iFieldCount));
+								for(int fieldIndex = 0; fieldIndex < reader.FieldCount; fieldIndex++) {
+									row.Add(reader.GetName(fieldIndex), reader.GetValue(fieldIndex));
 								}
 								databaseResults.Add(row);
 							}
@@ -377,11 +377,11 @@ namespace LorlaTia {
 						File.WriteAllText(backupFolderPath + @"\" + fileName + ".json", JsonConvert.SerializeObject(databaseResults));
 
 						backgroundWorker.ReportProgress(
-							itermProgressIndex++,
+							tableIndex++,
 							new ProgressReport(ProgressStates.TableDone, "Table " + tableName + " Finish",
-							time_database_product.server, tableName));
+							configuration.server, tableName));
 					}
-					SQLConnection.Close();
+					connection.Close();
 
 					if(appModel.Settings.CompressBackup) {
 						// The zip is written beside the folder as <timestamp>.zip. Only after that
@@ -396,21 +396,21 @@ namespace LorlaTia {
 					// database bar reach its Maximum, the configuration count, once every entry
 					// has been tried.
 					backgroundWorker.ReportProgress(
-						l_total_prodcut_index++,
-						new ProgressReport(ProgressStates.DbDone, "DB " + time_database_product.db + " OK",
-						time_database_product.server, "-"));
+						databaseIndex++,
+						new ProgressReport(ProgressStates.DbDone, "DB " + configuration.db + " OK",
+						configuration.server, "-"));
 				}
 				catch(Exception exception) {
 					backgroundWorker.ReportProgress(
-						l_total_prodcut_index++,
-						new ProgressReport(ProgressStates.DbDone, "DB " + time_database_product.db + " Error: " + exception.Message,
-						time_database_product.server, "-"));
+						databaseIndex++,
+						new ProgressReport(ProgressStates.DbDone, "DB " + configuration.db + " Error: " + exception.Message,
+						configuration.server, "-"));
 				}
 				finally {
-					SQLConnection.Dispose();
+					connection.Dispose();
 				}
 				backgroundWorker.ReportProgress(
-					00,
+					0,
 					new ProgressReport(ProgressStates.Info, "===", "-", "-"));
 			}
 		}
@@ -514,11 +514,10 @@ namespace LorlaTia {
 			}
 			else {
 				var lastBackupDate = appModel.LatestHistoryTime;
-				var time_string = Utility.GetCompleteRealtime(lastBackupDate.Value);
 				LastBackupLabel.Content = lastBackupDate.Value.ToLongDateString()
 					+ " "
 					+ lastBackupDate.Value.ToShortTimeString();
-				LastBackupAgoLabel.Content = time_string;
+				LastBackupAgoLabel.Content = Utility.GetCompleteRealtime(lastBackupDate.Value);
 			}
 
 			ConfigList.ItemsSource = null;
@@ -609,10 +608,10 @@ namespace LorlaTia {
 				UserTextBox.Text,
 				PasswordBox.Password);
 
-			SqlConnection SQLConnection = new SqlConnection(connectionString);
+			SqlConnection connection = new SqlConnection(connectionString);
 			try {
-				SQLConnection.Open();
-				SQLConnection.Close();
+				connection.Open();
+				connection.Close();
 				System.Windows.MessageBox.Show("Test connection succeeded!", "Test Connection", MessageBoxButton.OK, MessageBoxImage.Asterisk);
 			}
 			catch(Exception exception) {
