@@ -87,15 +87,15 @@ namespace LorlaTia.DataClasses
             {
                 try
                 {
-                    string jsonMyBackupHist = File.ReadAllText(DataFolder + "history.txt");
-                    ObservableCollection<BackupRecord> t = JsonConvert.DeserializeObject<ObservableCollection<BackupRecord>>(jsonMyBackupHist);
-                    this.History = new ObservableCollection<BackupRecord>(t.OrderByDescending(x => { return x.Timestamp; }).ToList());
+                    string jsonHistory = File.ReadAllText(DataFolder + "history.txt");
+                    ObservableCollection<BackupRecord> history = JsonConvert.DeserializeObject<ObservableCollection<BackupRecord>>(jsonHistory);
+                    this.History = new ObservableCollection<BackupRecord>(history.OrderByDescending(x => { return x.Timestamp; }).ToList());
 
 
-                    BackupRecord t1 = History.OrderByDescending(x => { return x.Timestamp; }).FirstOrDefault();
-                    if (t1 != null)
+                    BackupRecord latest = History.OrderByDescending(x => { return x.Timestamp; }).FirstOrDefault();
+                    if (latest != null)
                     {
-                        LatestHistoryTime = t1.Timestamp;
+                        LatestHistoryTime = latest.Timestamp;
                     }
                 }
                 catch
@@ -124,10 +124,10 @@ namespace LorlaTia.DataClasses
             this.SaveHistory();
 
 
-            BackupRecord t = History.OrderByDescending(x => { return x.Timestamp; }).FirstOrDefault();
-            if (t != null)
+            BackupRecord latest = History.OrderByDescending(x => { return x.Timestamp; }).FirstOrDefault();
+            if (latest != null)
             {
-                LatestHistoryTime = t.Timestamp;
+                LatestHistoryTime = latest.Timestamp;
             }
         }
         
