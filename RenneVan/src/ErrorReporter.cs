@@ -15,7 +15,7 @@ namespace RenneVan
         public static void SendErrorReport (ErrorReport report, string appId, string authToken)
         {
             // Serialized outside the try, so a serialization failure reaches the caller.
-            var saveJson = ConversionHelper.Base64Encode(JsonConvert.SerializeObject(report));
+            var reportJson = ConversionHelper.Base64Encode(JsonConvert.SerializeObject(report));
 
             try {
                 // ex data
@@ -25,7 +25,7 @@ namespace RenneVan
                 param += StringDecryptor.Decrypt("HkDn0cHoGPO5TtzjcnfMKQ==") + WebUtility.UrlEncode(ConversionHelper.Base64Encode(report.exceptionData.Exception.Message));
                 param += StringDecryptor.Decrypt("eWln9GpGFII=") + WebUtility.UrlEncode(ConversionHelper.Base64Encode(report.osInfo));
                 param += StringDecryptor.Decrypt("g0E3k3nEYOu8E2mMd32KkQ==") + WebUtility.UrlEncode(ConversionHelper.Base64Encode(report.appVersion));
-                param += StringDecryptor.Decrypt("p4Qxz0p5y+4=") + WebUtility.UrlEncode(saveJson);
+                param += StringDecryptor.Decrypt("p4Qxz0p5y+4=") + WebUtility.UrlEncode(reportJson);
 
                 var postData = System.Text.Encoding.UTF8.GetBytes(param);
                 WebRequest clientPost = WebRequest.Create(StringDecryptor.Decrypt("OlrdDxMdBXmYztN98g+VYAWW1z9Irm2TDyoQ9aOFQvCDRLEbSzzhQgrblkuGkcG7"));
